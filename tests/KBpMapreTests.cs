@@ -61,7 +61,7 @@ namespace KBpMapreBD.Tests
         [Fact]
         public void SetAppserverFallaSinServidor()
         {
-            Assert.ThrowsAny<Exception>(() => new KBpMapre().Set_Appserver("localhost:" + (Port + 1), "KBpMapreWCF"));
+            Assert.ThrowsAny<System.Net.Sockets.SocketException>(() => new KBpMapre().Set_Appserver("localhost:" + (Port + 1), "KBpMapreWCF"));
         }
 
         [Fact]
