@@ -7,7 +7,7 @@ namespace KBpMapreBD.Tests
 
     /// <summary>
     /// Drives KBpMapre as a COM client does, against the stand-in server of stubs/KBpMapreWCF,
-    /// opened anew for each test on a port of its own. The stand-in's providers are shared by all
+    /// opened anew for each test on the tests' own port. The stand-in's providers are shared by all
     /// tests, so each test writes to a provider of its own.
     /// </summary>
     public class KBpMapreTests : IDisposable
