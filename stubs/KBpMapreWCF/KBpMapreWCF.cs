@@ -32,8 +32,7 @@ namespace KBpMapreWCF
         public static void Main(string[] args)
         {
             int port = (args.Length > 0) ? int.Parse(args[0]) : 8090;
-            Abrir(port);
-            Console.WriteLine("Servidor escuchando en net.tcp://localhost:" + port + "/KBpMapreWCF");
+            Console.WriteLine("Servidor escuchando en " + Abrir(port).Description.Endpoints[0].Address);
             Thread.Sleep(Timeout.Infinite);
         }
 
@@ -63,7 +62,8 @@ namespace KBpMapreWCF
         }
 
         /// <summary>
-        /// The rows of a provider, under the store's lock. An unknown provider faults unless crear.
+        /// The rows of a provider; callers hold the store's lock. An unknown provider faults unless
+        /// crear.
         /// </summary>
         private List<string> Filas(string ProviderName, bool crear)
         {
@@ -144,9 +144,9 @@ namespace KBpMapreWCF
             lock (proveedores)
             {
                 IEnumerable<string> filas = this.Filas(ProviderName, false).Where(f => f.Contains(CommandText));
-                string[] salida = ((Count == -1) ? filas : filas.Take(Count)).ToArray();
-                RecsOut = salida.Length;
-                return string.Join("\n", salida);
+                string[] leidas = ((Count == -1) ? filas : filas.Take(Count)).ToArray();
+                RecsOut = leidas.Length;
+                return string.Join("\n", leidas);
             }
         }
 
