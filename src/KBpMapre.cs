@@ -512,9 +512,8 @@ namespace KBpMapreBD
 
         /// <summary>
         /// The payload is saved before the call, so a reconnect reuses it even when this login
-        /// fails. A lost connection or a timeout returns 0 with the exception text in p_txtError
-        /// instead of throwing. Callers must read that error text, because 0 alone does not mean
-        /// success.
+        /// fails. A lost connection or a timeout returns 1, the failed-login result, with the
+        /// exception text in p_txtError instead of throwing.
         /// </summary>
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
@@ -535,13 +534,13 @@ namespace KBpMapreBD
             {
                 p_data_out = 0;
                 p_txtError = exception2.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException exception3)
             {
                 p_data_out = 0;
                 p_txtError = exception3.Message;
-                return 0;
+                return 1;
             }
             catch (Exception exception4)
             {
@@ -550,13 +549,17 @@ namespace KBpMapreBD
         }
 
         /// <summary>
-        /// Saves the two discovery values for reconnects. It then opens a new channel and drops the
-        /// old one without closing it.
+        /// Saves the two discovery values for reconnects. It then aborts the old channel and opens a
+        /// new one.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (this.com != null)
+            {
+                ((System.ServiceModel.IClientChannel)this.com).Abort();
+            }
             this.com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpMapreWCF>(valueA, valueB).Channel;
         }
     }
