@@ -39,17 +39,17 @@ namespace KBpMapreBD
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object obj2;
+            object result;
             try
             {
-                object obj3 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is sent back as DBNull, so the COM client receives an empty
                 // variant instead of a null object.
-                if (obj3 == null)
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj3;
+                return result;
             }
             catch (System.ServiceModel.FaultException exception)
             {
@@ -58,22 +58,22 @@ namespace KBpMapreBD
             catch (System.ServiceModel.CommunicationException)
             {
                 this.InicializaServer();
-                obj2 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj2 == null)
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj2;
+                return result;
             }
             catch (System.TimeoutException)
             {
                 this.InicializaServer();
-                obj2 = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj2 == null)
+                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return obj2;
+                return result;
             }
             catch (Exception exception2)
             {
@@ -216,12 +216,12 @@ namespace KBpMapreBD
             // The DBNull test is always true here, because DBNull was already replaced by ""
             // above.
             object[] vIn = ((Params is object[]) && !(Params is DBNull)) ? ((object[])Params) : new object[] { Params };
-            object obj2;
+            object result;
             try
             {
-                obj2 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
                 Params = "";
-                return obj2;
+                return result;
             }
             catch (System.ServiceModel.FaultException exception)
             {
@@ -230,16 +230,16 @@ namespace KBpMapreBD
             catch (System.ServiceModel.CommunicationException)
             {
                 this.InicializaServer();
-                obj2 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
                 Params = "";
-                return obj2;
+                return result;
             }
             catch (System.TimeoutException)
             {
                 this.InicializaServer();
-                obj2 = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
+                result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref vIn, ref OwnerData);
                 Params = "";
-                return obj2;
+                return result;
             }
             catch (Exception exception4)
             {
@@ -400,18 +400,13 @@ namespace KBpMapreBD
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            object[] objArray2;
-            int num;
-            object[] objArray5;
-            int num2;
-            object[] objArray7;
-            int num3;
+            object[] vOut;
+            int result;
             try
             {
-                object[] objArray = (object[])pDataIN;
-                num = this.com.EjecutarSQL(objArray, out objArray2, out pStError);
-                pDataOUT = objArray2;
-                return num;
+                result = this.com.EjecutarSQL((object[])pDataIN, out vOut, out pStError);
+                pDataOUT = vOut;
+                return result;
             }
             catch (System.ServiceModel.FaultException exception)
             {
@@ -420,18 +415,16 @@ namespace KBpMapreBD
             catch (System.ServiceModel.CommunicationException)
             {
                 this.InicializaServer();
-                objArray5 = (object[])pDataIN;
-                num2 = this.com.EjecutarSQL(objArray5, out objArray7, out pStError);
-                pDataOUT = objArray7;
-                return num2;
+                result = this.com.EjecutarSQL((object[])pDataIN, out vOut, out pStError);
+                pDataOUT = vOut;
+                return result;
             }
             catch (System.TimeoutException)
             {
                 this.InicializaServer();
-                objArray5 = (object[])pDataIN;
-                num3 = this.com.EjecutarSQL(objArray5, out objArray7, out pStError);
-                pDataOUT = objArray7;
-                return num3;
+                result = this.com.EjecutarSQL((object[])pDataIN, out vOut, out pStError);
+                pDataOUT = vOut;
+                return result;
             }
             catch (Exception exception4)
             {
@@ -444,13 +437,13 @@ namespace KBpMapreBD
         /// </summary>
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] objArray3;
+            object[] vOut;
             object[] data = (pDataIN is DBNull) ? new object[] { "" } : ((object[])pDataIN);
             try
             {
-                int num = this.com.Generic(data, out objArray3);
-                pDataOUT = objArray3;
-                return num;
+                int result = this.com.Generic(data, out vOut);
+                pDataOUT = vOut;
+                return result;
             }
             catch (System.ServiceModel.FaultException exception)
             {
@@ -474,8 +467,7 @@ namespace KBpMapreBD
         {
             try
             {
-                object[] numArray = (object[])pDataIN;
-                return this.com.GenerarRMT(numArray);
+                return this.com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException exception)
             {
@@ -519,12 +511,12 @@ namespace KBpMapreBD
         {
             try
             {
-                object[] objArray3;
+                object[] vOut;
                 this.g_data_in = p_data_in;
                 object[] vIn = (object[])p_data_in;
-                int num = this.com.ProgramLogin(vIn, out objArray3, out p_txtError);
-                p_data_out = objArray3;
-                return num;
+                int result = this.com.ProgramLogin(vIn, out vOut, out p_txtError);
+                p_data_out = vOut;
+                return result;
             }
             catch (System.ServiceModel.FaultException exception)
             {
